@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ClothPosition : MonoBehaviour
+{
+	public Transform Target;
+
+	protected void LateUpdate()
+	{
+		transform.position = Target.position;
+	}
+}

@@ -46,7 +46,7 @@ public class FlowerPlanetFlower : UniqueGuid
 			}
 
 			isGlowing = true;
-            Prefs.Save( 1, "flower" );
+            Prefs.Save( 1, Guid );
 			desired = 1f;
 
 			transform.parent.GetComponent<Dialogue>().SkipTo(2);

@@ -85,7 +85,7 @@ namespace DG.Tweening.Core
 
 			foreach (Tween tween in tweens.ToArray())
 			{
-				if (tween.isPlaying && !tween.isKilled && tween.parent == null) tween.Advance(deltaTime);
+				if (tween.isPlaying && !tween.isKilled) tween.Advance(deltaTime);
 			}
 
 			tweens.RemoveAll(t => t.isKilled);

@@ -30,7 +30,6 @@ namespace DG.Tweening
 		// A tween in a sequence is driven by the sequence only.
 		private Tween Adopt(Tween t)
 		{
-			if (t == null) throw new ArgumentNullException("t");
 			DOTween.Remove(t);
 			t.parent = this;
 			return t;

@@ -47,7 +47,7 @@ namespace UnityEngine
                 waking.ForEach(b => { b.awoken = true; Send(b, "Awake", null); });
             }
 
-            foreach (var b in Behaviours().Where(b => b.awoken && !b.started && b.enabled))
+            foreach (var b in Live<MonoBehaviour>().Where(b => b.awoken && !b.started && b.enabled))
             {
                 b.started = true;
                 Send(b, "Start", null);
@@ -103,14 +103,15 @@ namespace UnityEngine
             Random.Source = new System.Random(1);
         }
 
-        private static IEnumerable<MonoBehaviour> Behaviours()
+        // Every live component of a type, as a snapshot that the caller may change the scene under.
+        internal static List<T> Live<T>() where T : class
         {
-            return Objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>().Where(b => !b.destroyed).ToList());
+            return Objects.SelectMany(o => o.components).Where(c => !c.destroyed).OfType<T>().ToList();
         }
 
         private static void Broadcast(string message)
         {
-            foreach (var b in Behaviours().Where(b => b.started && b.enabled && !b.destroyed))
+            foreach (var b in Live<MonoBehaviour>().Where(b => b.started && b.enabled && !b.destroyed))
             {
                 Send(b, message, null);
             }

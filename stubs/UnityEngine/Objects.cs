@@ -39,7 +39,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.Objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault(c => c);
+            return Engine.Live<T>().FirstOrDefault();
         }
 
         public static bool operator ==(Object a, Object b)

@@ -112,14 +112,9 @@ namespace UnityEngine
             hovered = null;
         }
 
-        private static List<T> All<T>() where T : Component
-        {
-            return Engine.Objects.SelectMany(o => o.components).Where(c => !c.destroyed).OfType<T>().ToList();
-        }
-
         internal static void Simulate(float step)
         {
-            foreach (var body in All<Rigidbody>())
+            foreach (var body in Engine.Live<Rigidbody>())
             {
                 if (!body.isKinematic)
                 {
@@ -130,7 +125,8 @@ namespace UnityEngine
                 body.force = Vector3.zero;
             }
 
-            var colliders = All<Collider>().Where(c => c.enabled).OrderBy(c => c.GetInstanceID()).ToList();
+            var colliders = Engine.Live<Collider>().Where(c => c.enabled).OrderBy(c => c.GetInstanceID()).ToList();
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             var now = new HashSet<(Collider, Collider)>();
 
             for (int i = 0; i < colliders.Count; i++)
@@ -138,7 +134,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
 
                     if ((ra != null || rb != null) && ra != rb && (a.transform.position - b.transform.position).magnitude < a.worldRadius + b.worldRadius)
                     {
@@ -189,7 +185,7 @@ namespace UnityEngine
         {
             direction = direction.normalized;
 
-            foreach (var c in All<Collider>().Where(c => c.enabled))
+            foreach (var c in Engine.Live<Collider>().Where(c => c.enabled))
             {
                 Vector3 offset = c.transform.position - origin;
                 float b = Vector3.Dot(offset, direction);

@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get { return Engine.Objects.SelectMany(o => o.components).OfType<Camera>().FirstOrDefault(c => !c.destroyed && c.enabled && c.CompareTag("MainCamera")); }
+            get { return Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
         }
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }

@@ -96,7 +96,7 @@ public static class Program
         var flying = player.AddComponent<FlyingController>();
         flying.Mouse = new GameObject("Mouse").AddComponent<MouseController>().transform;
         var camera = MainCamera(-25);
-        camera.AddComponent<Rigidbody>();
+        camera.AddComponent<Rigidbody>().drag = 3;
         var follow = camera.AddComponent<CameraFollow>();
         follow.Target = player.transform;
         follow.Player = flying;

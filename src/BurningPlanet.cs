@@ -24,6 +24,8 @@ public class BurningPlanet : MonoBehaviour
 
     protected void Update()
     {
+        if (completed) return;
+
         int burning = 0;
 
         for (int i = 0; i < trees.Length; i++)

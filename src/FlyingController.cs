@@ -11,13 +11,13 @@ public class FlyingController : MonoBehaviour
 	public bool InDialogue
 	{
 		get { return inDialogue; }
-		set { inDialogue = value; rigidbody.isKinematic = value; }
+		set { inDialogue = value; rigidbody.isKinematic = value || isFrozen; }
 	}
 
 	public bool IsFrozen
 	{
 		get { return isFrozen; }
-		set { isFrozen = value; rigidbody.isKinematic = value; }
+		set { isFrozen = value; rigidbody.isKinematic = value || inDialogue; }
 	}
 
 	public Transform CurrentPlanet;
@@ -73,6 +73,9 @@ public class FlyingController : MonoBehaviour
 						attachedBody = null;
 						rigidbody.isKinematic = false;
 						transform.parent = null;
+
+						foreach (var c in colliders)
+							c.enabled = true;
 						break;
 					}
 

@@ -20,13 +20,13 @@ public class ForceField : TriggerBase
         {
         case ForceType.Directional:
             {
-                body.AddForce (transform.right * Force);
+                body.AddForce (transform.right * Force, Mode);
             }
             break;
         case ForceType.Spherical:
             {
                 var direction = body.position - transform.position;
-                body.AddForce (direction.normalized * Force / direction.magnitude);
+                body.AddForce (direction.normalized * Force / direction.magnitude, Mode);
             }
             break;
         }

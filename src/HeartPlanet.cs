@@ -140,7 +140,7 @@ public class HeartPlanet : MonoBehaviour
     {
         foreach (Material m in materials)
         {
-            m.SetColor("_EmmissionColor", c);
+            m.SetColor("_EmissionColor", c);
         }
     }
 

@@ -17,8 +17,9 @@ public class PlanetMovement : MonoBehaviour
     {
         distance = Vector3.Distance(transform.position, OrbitPlanet.position);
 
-        // Vector3.Angle is unsigned (0 to 180), measured from straight down.
-        angle = Vector3.Angle(transform.position - OrbitPlanet.position, Vector3.down);
+        // Signed angle from straight down, as Quaternion.Euler(0, 0, angle) * Vector3.down turns it.
+        Vector3 offset = transform.position - OrbitPlanet.position;
+        angle = Mathf.Atan2(offset.x, -offset.y) * Mathf.Rad2Deg;
     }
 
     protected void Update()

@@ -181,6 +181,10 @@ public class ComponentTests : Scene
         var v = s.gameObject.AddComponent<VolumeToSprite>();
         v.Source = Add<SpriteRenderer>("R");
         v.Source.color = f.Source.color * 3;
+        var m = Add<Menu>("M");
+        m.Overlay = Add<Image>("O");
+        var mv = m.gameObject.AddComponent<AudioSource>();
+        m.gameObject.AddComponent<VolumeToFade>().Source = m.Overlay;
         Engine.Step();
         Assert.False(a.isPlaying);
         Input.Held.Add(KeyCode.Mouse2);
@@ -188,5 +192,6 @@ public class ComponentTests : Scene
         Assert.True(a.isPlaying);
         Assert.Equal(.75f, a.volume);
         Assert.Equal(.25f, s.volume);
+        Assert.Equal(0, mv.volume);
     }
 }

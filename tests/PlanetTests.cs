@@ -59,7 +59,9 @@ public class PlanetTests : Scene
         Engine.Run(60);
         Assert.Equal(2, d.currentPart);
         Assert.Equal(1, Game.CurrentActiveQuest);
+        Game.CurrentActiveQuest = 3;
         Load();
+        Assert.Equal(3, Game.CurrentActiveQuest);
         Assert.All(t, x => Assert.False(x.IsBurning || x.GetComponent<ParticleSystem>().isPlaying));
     }
 
@@ -152,7 +154,9 @@ public class PlanetTests : Scene
         Sphere(Add<PlanetPhysics>("p"), 10, true);
         var g = Body("g", new Vector3(5, 0, 0), default);
         var n = Body("n", new Vector3(20, 0, 0), default);
-        Sphere(Add<ForceField>("f", new Vector3(100, 0, 0)), 10, true);
+        var ff = Add<ForceField>("f", new Vector3(100, 0, 0));
+        ff.Mode = ForceMode.VelocityChange;
+        Sphere(ff, 10, true);
         var f = Body("f", new Vector3(103, 0, 0), default);
         var a = new GameObject("a").transform;
         a.position = new Vector3(0, 100, 0);
@@ -164,8 +168,11 @@ public class PlanetTests : Scene
         o.gameObject.AddComponent<LimitToOrbit>().Target = a;
         var m = Add<PlanetMovement>("m", a.position + Vector3.down * 5);
         m.OrbitPlanet = a;
+        var l = Add<PlanetMovement>("l", a.position - Vector3.right * 5);
+        l.OrbitPlanet = a;
         Engine.Run(60);
-        Assert.True(g.velocity.x < 0 && n.velocity == Vector3.zero && f.velocity.x > 0);
+        Assert.True(g.velocity.x < 0 && n.velocity == Vector3.zero && f.velocity.x > 10);
+        Assert.True(l.transform.position.x < -4);
         Assert.Equal(5, Vector3.Distance(j.position, a.position), 1f);
         Assert.Equal(5, Vector3.Distance(o.position, a.position), .1f);
         Assert.Equal(Mathf.Sin(10 * Mathf.Deg2Rad) * 5, m.transform.position.x, .01f);

@@ -18,7 +18,7 @@ public class PlayerTests : Scene
         p.Mouse = Add<MouseController>("M").transform;
         c = Add<CameraFollow>("C");
         c.gameObject.AddComponent<Camera>();
-        c.gameObject.AddComponent<Rigidbody>();
+        c.gameObject.AddComponent<Rigidbody>().drag = 3;
         c.tag = "MainCamera";
         c.Target = p.transform;
         c.Player = p;
@@ -70,6 +70,13 @@ public class PlayerTests : Scene
         Assert.True(b.position.x > 8);
         Click(KeyCode.Mouse0);
         Assert.Null(p.transform.parent);
+        // A Wall behind the body undoes the grab made in the same frame.
+        var w = Add<Text>("W", b.position + Vector3.forward * 5);
+        Sphere(w, 1);
+        LayerMask.Layers["Wall"] = w.gameObject.layer = 9;
+        Input.mousePosition = Camera.main.WorldToScreenPoint(b.position);
+        Click(KeyCode.Mouse0);
+        Assert.True(p.transform.parent == null && p.GetComponent<Collider>().enabled);
     }
 
     [Fact]
@@ -81,7 +88,7 @@ public class PlayerTests : Scene
         Input.Wheel = -3;
         Engine.Run(300);
         Assert.InRange(c.transform.position.z, -250, -249);
-        Assert.InRange(c.transform.position.x - p.transform.position.x, -30, 30);
+        Assert.InRange(c.transform.position.x - p.transform.position.x, -150, 0);
         Assert.True(p.transform.position.x > 100);
         Input.Wheel = 3;
         Engine.Run(300);
@@ -109,8 +116,9 @@ public class PlayerTests : Scene
         Engine.Step();
         Assert.Equal("a", d.Target.text);
         Assert.Equal(d.transform, p.CurrentPlanet);
-        Engine.Run(100);
+        Engine.Run(200);
         Assert.True(c.transform.position.z < -200);
+        Assert.InRange(c.transform.position.x, 19, 21);
         Click(KeyCode.Mouse1);
         Assert.Equal("b", d.Target.text);
         Click(KeyCode.Mouse1);
@@ -130,16 +138,23 @@ public class PlayerTests : Scene
         var h = Heart();
         var g = Add<GameStateDestroy>("G");
         g.Required = 2;
+        var d = Add<Dialogue>("D");
+        Sphere(d, 5, true, "Planet");
+        d.Target = Add<Text>("T");
+        d.Parts = new[] { new Part { Replicas = new string[0], Event = new UnityEvent() } };
+        d.Parts[0].Event.AddListener(h.Game.PlaySecondCutscene);
         for (int i = 0; i < 5; i++)
         {
             Engine.Levels.Add(() => { });
         }
         Time.deltaTime = 0.1f;
         Engine.Step();
-        h.Game.PlaySecondCutscene();
-        Engine.Step();
+        p.GetComponent<Rigidbody>().velocity = Vector3.up;
+        Click(KeyCode.Mouse1);
+        var x = p.transform.position;
         Assert.True(p.IsFrozen && g);
         Engine.Run(30);
+        Assert.Equal(x, p.transform.position);
         Assert.InRange(c.transform.position.x, 99, 101);
         Assert.Equal(2, h.Stage);
         Assert.Equal(2, Game.CurrentActiveQuest);
@@ -168,6 +183,7 @@ public class PlayerTests : Scene
         Engine.Run(2);
         Assert.Equal(3, h.Stage);
         Assert.True(h.Animation.isPlaying && h.Stage2Renderer.enabled);
+        Assert.Equal(Color.red / 2, h.GetComponent<MeshRenderer>().material.GetColor("_EmissionColor"));
         p.transform.position = h.transform.position;
         Engine.Run(2);
         Assert.False(p.IsFrozen);

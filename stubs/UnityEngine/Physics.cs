@@ -1,7 +1,7 @@
 /*
  * Stand-in for the game engine (not the engine itself): plain physics for the game's scripts.
- * Bodies move by their velocity, forces change it, colliders are spheres whose overlaps send the
- * trigger, collision and mouse messages; there is no collision response.
+ * Bodies move by their velocity, forces and drag change it, colliders are spheres whose overlaps
+ * send the trigger, collision and mouse messages; there is no collision response.
  */
 using System;
 using System.Collections.Generic;
@@ -23,15 +23,24 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool isKinematic;
         public float mass = 1;
+        public float drag;
 
         internal Vector3 force;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-        public void AddForce(Vector3 force)
+        // Force and Acceleration act over the physics step, Impulse and VelocityChange at once; only
+        // Acceleration and VelocityChange ignore the mass.
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            this.force += force;
+            switch (mode)
+            {
+                case ForceMode.Force: this.force += force; break;
+                case ForceMode.Acceleration: this.force += force * mass; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
         }
     }
 
@@ -119,6 +128,7 @@ namespace UnityEngine
                 if (!body.isKinematic)
                 {
                     body.velocity += body.force / body.mass * step;
+                    body.velocity *= Mathf.Max(0, 1 - body.drag * step);
                     body.position += body.velocity * step;
                 }
 

@@ -159,7 +159,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public float volume = 1;
+        private float level = 1;
+
+        public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
         public bool isPlaying;
 
         public void Play() { isPlaying = true; }

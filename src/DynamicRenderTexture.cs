@@ -22,6 +22,7 @@ public class DynamicRenderTexture : MonoBehaviour
             if (Camera.targetTexture != null)
             {
                 Camera.targetTexture.Release();
+                DestroyImmediate(Camera.targetTexture);
             }
 
             Camera.targetTexture = new RenderTexture(Camera.pixelWidth, Camera.pixelHeight, 24);

@@ -27,6 +27,8 @@ public class PlanetPhysics : MonoBehaviour
 
     protected void FixedUpdate()
     {
+        bodies.RemoveWhere(body => body == null);
+
         foreach (var body in bodies)
         {
             var pos = transform.position;

@@ -21,6 +21,10 @@ public class ResizeWatcher : MonoBehaviour
                 Screen.fullScreen = !Screen.fullScreen;
             }
         }
+        else
+        {
+            timer = 0f;
+        }
 
         if (screenWidth != Screen.width || screenHeight != Screen.height || fullScreen != Screen.fullScreen)
         {

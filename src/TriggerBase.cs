@@ -33,6 +33,8 @@ public class TriggerBase : MonoBehaviour
 
     protected virtual void FixedUpdate ()
     {
+        rigidbodies.RemoveWhere (body => body == null);
+
         foreach (var rigidbody in rigidbodies)
         {
             PhysicsTick (rigidbody);

@@ -165,6 +165,7 @@ public class Water : UniqueMesh
             mesh.RecalculateBounds ();
 
             mesh.Optimize ();
+            positions = mesh.vertices;
         }
     }
 

@@ -170,7 +170,12 @@ public class PlanetTests : Scene
         m.OrbitPlanet = a;
         var l = Add<PlanetMovement>("l", a.position - Vector3.right * 5);
         l.OrbitPlanet = a;
-        Engine.Run(60);
+        var d = Body("d", new Vector3(-5, 0, 0), default);
+        var e = Body("e", new Vector3(97, 0, 0), default);
+        Engine.Run(2);
+        Object.Destroy(d.gameObject); // no exit messages, as in the engine
+        Object.Destroy(e.gameObject);
+        Engine.Run(58);
         Assert.True(g.velocity.x < 0 && n.velocity == Vector3.zero && f.velocity.x > 10);
         Assert.True(l.transform.position.x < -4);
         Assert.Equal(5, Vector3.Distance(j.position, a.position), 1f);

@@ -30,6 +30,12 @@ namespace UnityEngine
             }
         }
 
+        // At once; the game calls it for textures alone, which have no components or messages.
+        public static void DestroyImmediate(Object obj)
+        {
+            obj.destroyed = true;
+        }
+
         public static Object Instantiate(Object original)
         {
             var copy = (Object)original.MemberwiseClone();
@@ -52,6 +58,11 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return id; }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class GameObject : Object
@@ -131,7 +142,18 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform { get { return gameObject.transform; } }
+        public Transform transform
+        {
+            get
+            {
+                if (destroyed)
+                {
+                    throw new MissingReferenceException("The " + GetType().Name + " has been destroyed.");
+                }
+
+                return gameObject.transform;
+            }
+        }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 

@@ -79,7 +79,22 @@ namespace UnityEngine
 
         public void RecalculateNormals() { }
         public void RecalculateBounds() { }
-        public void Optimize() { }
+
+        // As the engine does, puts the vertices in the order in which the triangles first use them.
+        public void Optimize()
+        {
+            var order = triangleArray.Concat(Enumerable.Range(0, vertexArray.Length)).Distinct().ToArray();
+            var index = new int[order.Length];
+
+            for (int i = 0; i < order.Length; i++)
+            {
+                index[order[i]] = i;
+            }
+
+            vertexArray = order.Select(i => vertexArray[i]).ToArray();
+            uvArray = uvArray.Length == order.Length ? order.Select(i => uvArray[i]).ToArray() : uvArray;
+            triangleArray = triangleArray.Select(i => index[i]).ToArray();
+        }
     }
 
     public class Material : Object

@@ -160,7 +160,7 @@ public class Water : UniqueMesh
                 list [i] = list [i].normalized * Radius;
             }
 
-            mesh.vertices = positions = list.ToArray();
+            mesh.vertices = list.ToArray();
             mesh.RecalculateNormals ();
             mesh.RecalculateBounds ();
 

@@ -22,8 +22,6 @@ public class FlowerPlanetCrystal : MonoBehaviour
         // A distance of zero gives infinity.
         InverseDistance = 1f / (Moon.position - Target.position).magnitude;
 
-        var ld = InverseDistance * 15f;
-
-		material.color = Color.white * ld;
+		material.color = Color.white * InverseDistance * 15f;
 	}
 }

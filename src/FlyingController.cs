@@ -64,9 +64,9 @@ public class FlyingController : MonoBehaviour
 				UpdateRotation();
 
 				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-				var rh = Physics.RaycastAll(ray);
+				var hits = Physics.RaycastAll(ray);
 
-				foreach (var h in rh)
+				foreach (var h in hits)
 				{
 					if (h.collider.gameObject.layer == LayerMask.NameToLayer("Wall"))
 					{

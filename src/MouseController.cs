@@ -9,7 +9,7 @@ public class MouseController : MonoBehaviour
 		const float Maximum = 0.4f;
 
 		Vector2 center = new Vector2(0.5f, 0.5f);
-		Vector2 mouse = (Vector2) Input.mousePosition;
+		Vector2 mouse = Input.mousePosition;
 		mouse.x /= Screen.width;
 		mouse.y /= Screen.height;
 		mouse -= center;

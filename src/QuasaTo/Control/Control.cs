@@ -26,7 +26,7 @@ namespace QuasaTo.Control
 
 		public void Create()
 		{
-			Sequence = DOTween.Sequence().SetAutoKill(false).SetLoops(Loops, LoopType).SetAutoKill(false);
+			Sequence = DOTween.Sequence().SetAutoKill(false).SetLoops(Loops, LoopType);
 
 			for (int i = 0; i < Keyframes.Count; i++)
 			{
@@ -54,7 +54,7 @@ namespace QuasaTo.Control
 							break;
 						}
 
-						Tweener t = ((Tweener)Reflector.GetExtensionMethod(keyframe.Target.GetType().GetExtensionMethods(), keyframe.Extension).Invoke(null, new[]{keyframe.Target, Serializer.Deserialize(keyframe.Value), (object)keyframe.Duration})).SetSpeedBased(keyframe.IsSpeedBased).SetRelative(keyframe.IsRelative).SetEase(keyframe.Easing);
+						Tweener t = ((Tweener)Reflector.GetExtensionMethod(keyframe.Target.GetType().GetExtensionMethods(), keyframe.Extension).Invoke(null, new[]{keyframe.Target, Serializer.Deserialize(keyframe.Value), keyframe.Duration})).SetSpeedBased(keyframe.IsSpeedBased).SetRelative(keyframe.IsRelative).SetEase(keyframe.Easing);
 
 						if (keyframe.Position < 0f)
 							Sequence.Append(t);
